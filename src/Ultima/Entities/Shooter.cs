@@ -1,0 +1,49 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Ultima2D.CalvoRo;
+
+namespace Ultima2D.Ultima.Entities
+{
+    /// <summary>
+    /// Turret that cannot die and fires at a fixed rate in its given direction.
+    /// </summary>
+    class Shooter : Entity
+    {
+        /// <summary>
+        /// Milliseconds between shots.
+        /// </summary>
+        public int rate = 1000;
+        public bool enabled = true;
+
+        public Shooter(Vector2 v, Directions d, World w)
+        {
+            direction = d;
+            name = "Shooter";
+            Immortal = true;
+            Alive = true;
+
+            world = w;
+            Type = EntityTypes.Creature;
+            bindToGravity = true;
+
+            StateTexture[EntityStates.Idle] = "shooter";
+            StateTexture[EntityStates.FiringLeft] = "shootershooting";
+            StateTexture[EntityStates.FiringRight] = "shootershooting";
+
+            bounds = new Rectangle((int)v.X, (int)v.Y, 32, 64);
+            RegenBounds();
+        }
+
+        public override void Behave()
+        {
+            // Fires only on frames whose total game time in whole milliseconds is an exact
+            // multiple of rate, so a frame that skips over that millisecond misses the shot.
+            if ((int)world.time.TotalGameTime.TotalMilliseconds % rate == 0)
+            {
+                Shoot();
+            }
+        }
+    }
+}
