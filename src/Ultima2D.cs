@@ -74,7 +74,7 @@ namespace Ultima2D
         // Game World
         //-----------------------
         World world;
-        public Ultima2D.ObveLor.GameState state;
+        public ObveLor.GameState state;
         public GameTime gamesTime;
 
         public SpriteFont debugFont;
@@ -122,10 +122,8 @@ namespace Ultima2D
             // Check for fullscreen toggle
             if (Keyboard.GetState().IsKeyDown(Keys.LeftAlt) || Keyboard.GetState().IsKeyDown(Keys.RightAlt))
             {
-                // Alt+Enter is read from the live keyboard state with no comparison to the
-                // previous frame, so while the keys are held the fullscreen flag flips and
-                // InitializeXna runs again on every update.
-                if (Keyboard.GetState().IsKeyDown(Keys.Enter))
+                // Edge-detected against the previous frame, so one press toggles once.
+                if (Keyboard.GetState().IsKeyDown(Keys.Enter) && oldKeyboardState.IsKeyUp(Keys.Enter))
                 {
                     fullscreen = !fullscreen;
                     InitializeXna();
@@ -133,8 +131,8 @@ namespace Ultima2D
             }
             
             // Edge-detected against the previous frame's state, so holding Enter or Start fires
-            // once. The Alt+Enter check above is not edge-detected and reads Enter too, so
-            // Alt+Enter also reaches this branch on the frame the key goes down.
+            // once. The Alt+Enter check above reads Enter too, so Alt+Enter also reaches this
+            // branch on the frame the key goes down.
             if (Keyboard.GetState().IsKeyDown(Keys.Enter) && oldKeyboardState.IsKeyUp(Keys.Enter) ||
                 (GamePad.GetState(PlayerIndex.One).IsButtonDown(Buttons.Start) && oldGamePadState.IsButtonUp(Buttons.Start)))
             {
@@ -206,10 +204,6 @@ namespace Ultima2D
                 }
             }
 
-            // Update saved state.
-            oldKeyboardState = Keyboard.GetState();
-            oldGamePadState = GamePad.GetState(PlayerIndex.One);
-
             // Initalization
             if (debugMode)
             {
@@ -225,7 +219,7 @@ namespace Ultima2D
                 {
                     prevLevel();
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.M))
+                if (Keyboard.GetState().IsKeyDown(Keys.M) && oldKeyboardState.IsKeyUp(Keys.M))
                 {
                     useMouse = !useMouse;
                 }
@@ -246,6 +240,10 @@ namespace Ultima2D
             }
 
             if (useMouse) HandleMouse(gameTime);
+
+            // Update saved state.
+            oldKeyboardState = Keyboard.GetState();
+            oldGamePadState = GamePad.GetState(PlayerIndex.One);
         }
 
         /// <summary>
@@ -504,7 +502,7 @@ namespace Ultima2D
             SpriteBatch sb = new SpriteBatch(device);
 
             //Starts SpriteBatch with Alphablending for Transparency
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             //Draws the Background's Texture with New Background's Bounds
             sb.Draw(getTexture("goo1"), CalvoRo.Geometry2D.moveRectangle(world.getArea(), offsetPoint), Color.White);
@@ -523,10 +521,10 @@ namespace Ultima2D
             {
                 for (int j = 0; j < world.rows; j++)
                 {
-                    // Air and Limiter cells are never drawn. The grid is indexed [column, row],
+                    // Empty and Limiter cells are never drawn. The grid is indexed [column, row],
                     // and a block's screen position is its index times blockSize plus the camera
                     // offset.
-                    if (world.walls[i, j].Type != SurfaceTypes.Air && world.walls[i, j].Type != SurfaceTypes.Limiter)
+                    if (world.walls[i, j].Type != SurfaceTypes.Empty && world.walls[i, j].Type != SurfaceTypes.Limiter)
                     {
                         if (world.walls[i, j].Type != SurfaceTypes.SemiWall)
                         {
@@ -621,7 +619,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("titleScreen", gameTime), titleScreenRect, Color.White);
 
@@ -648,7 +646,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("gameOverScreen", gameTime), titleScreenRect, Color.White);
 
@@ -676,20 +674,20 @@ namespace Ultima2D
         }
 
         /// <summary>
-        /// These layouts use the client size at the time they are built. A later fullscreen toggle
-        /// does not rebuild them.
+        /// These layouts use the viewport size at the time they are built (the window keeps its
+        /// default size until base.Initialize). A later fullscreen toggle does not rebuild them.
         /// </summary>
         private void initializeScreens()
         {
-            titleScreenRect = new Rectangle(0, 0, world.game.Window.ClientBounds.Width, world.game.Window.ClientBounds.Height);
+            titleScreenRect = new Rectangle(0, 0, world.game.GraphicsDevice.Viewport.Width, world.game.GraphicsDevice.Viewport.Height);
             // A 160×48 button whose left edge is 64 px left of centre and whose top is 150 px
             // below centre. On an 800×600 window that is (336, 450).
-            titleScreenButton = new Rectangle(world.game.Window.ClientBounds.Width / 2 - 64,
-                world.game.Window.ClientBounds.Height / 2 + 150, 160, 48);
+            titleScreenButton = new Rectangle(world.game.GraphicsDevice.Viewport.Width / 2 - 64,
+                world.game.GraphicsDevice.Viewport.Height / 2 + 150, 160, 48);
 
-            gameOverScreenRect = new Rectangle(0, 0, world.game.Window.ClientBounds.Width, world.game.Window.ClientBounds.Height);
-            gameOverButton = new Rectangle(world.game.Window.ClientBounds.Width / 2 - 32,
-                world.game.Window.ClientBounds.Height / 2 + 150, 96, 32);
+            gameOverScreenRect = new Rectangle(0, 0, world.game.GraphicsDevice.Viewport.Width, world.game.GraphicsDevice.Viewport.Height);
+            gameOverButton = new Rectangle(world.game.GraphicsDevice.Viewport.Width / 2 - 32,
+                world.game.GraphicsDevice.Viewport.Height / 2 + 150, 96, 32);
         }
 
         private void DrawThanksScreen(GameTime gameTime)
@@ -697,7 +695,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("thanksScreen", gameTime), titleScreenRect, Color.White);
 
@@ -709,7 +707,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("victoryScreen", gameTime), titleScreenRect, Color.White);
 
@@ -721,7 +719,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("creditsScreen", gameTime), titleScreenRect, Color.White);
 
@@ -733,7 +731,7 @@ namespace Ultima2D
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
             SpriteBatch sb = new SpriteBatch(device);
-            sb.Begin(SpriteBlendMode.AlphaBlend);
+            sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("introScreen", gameTime), titleScreenRect, Color.White);
 
@@ -980,8 +978,16 @@ namespace Ultima2D
             sayMessage("[!] Messaging system reset. Limit: " + gameMessagesCount + " messages.");
         }
 
+        /// <summary>
+        /// The newest message goes last; the oldest drops out.
+        /// </summary>
         public void sayMessage(string msg)
         {
+            for (int i = 0; i < gameMessages.Length - 1; i++)
+            {
+                gameMessages[i] = gameMessages[i + 1];
+            }
+            gameMessages[gameMessages.Length - 1] = msg;
         }
 
         public string getMessages()
@@ -1107,6 +1113,7 @@ namespace Ultima2D
                 world.Behave();
                 playerMovement(gameTime);
             }
+            getDebugData();
         }
 
         private void playerMovement(GameTime gameTime)
@@ -1119,8 +1126,13 @@ namespace Ultima2D
         {
         }
 
+        protected override void LoadContent()
+        {
+            LoadGraphicsContent(true);
+        }
+
         [Obsolete]
-        protected override void LoadGraphicsContent(Boolean loadAllContent)
+        protected void LoadGraphicsContent(Boolean loadAllContent)
         {
             // Textures are loaded only on a full content load. A second full load would throw,
             // because textures.Add rejects keys that already exist.
@@ -1215,6 +1227,8 @@ namespace Ultima2D
                     @"Ultima\Media\Sprites\Textures\Entities\dest1"
 
                     );
+                LoadTexture(@"Ultima\Media\Sprites\Textures\Entities\shooter");
+                LoadTexture(@"Ultima\Media\Sprites\Textures\Entities\shootershooting");
                 /////////////////////////////
 
 
@@ -1446,7 +1460,12 @@ namespace Ultima2D
         /// <summary>
         /// Unloads the content.
         /// </summary>
-        protected override void UnloadGraphicsContent(Boolean unloadAllContent)
+        protected override void UnloadContent()
+        {
+            UnloadGraphicsContent(true);
+        }
+
+        protected void UnloadGraphicsContent(Boolean unloadAllContent)
         {
             if (unloadAllContent)
             {

@@ -370,7 +370,7 @@ namespace Ultima2D.CalvoRo
 
         public override void Draw(GameTime gameTime)
         {
-            this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            this.spriteBatch.Begin(blendState: BlendState.AlphaBlend);
             Vector2 pos = this.position;
 
             // The blackbox texture is stretched to the width and height fields, 550 by 400 unless

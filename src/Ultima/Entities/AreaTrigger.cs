@@ -66,7 +66,7 @@ namespace Ultima2D.Ultima.Entities
                     world.playMusic("finalBattle");
                     world.darkHelmet.active = true;
                     world.darkHelmet.visisble = true;
-                    world.darkHelmet.chargeDelay = world.game.gamesTime.TotalGameTime.Seconds;
+                    world.darkHelmet.chargeDelay = world.game.gamesTime.TotalGameTime.TotalSeconds;
                     world.darkHelmet.chargeDelay += 10;
                     world.targetCameraPos = world.game.offsetPoint;
                     world.targetCameraPos.X -= 365;

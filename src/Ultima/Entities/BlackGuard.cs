@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Ultima2D.CalvoRo;
-using Ultima2D.IBAssetManagement;
 
 namespace Ultima2D.Ultima.Entities
 {

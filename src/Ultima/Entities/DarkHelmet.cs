@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Ultima2D.CalvoRo;
-using Ultima2D.Ultima.Animation;
 
 namespace Ultima2D.Ultima.Entities
 {
@@ -75,6 +74,16 @@ namespace Ultima2D.Ultima.Entities
             StateTexture[EntityStates.DamageLeft] = "DarkHelmetDamageLeft";
             StateTexture[EntityStates.DamageRight] = "DarkHelmetDamageRight";
             StateTexture[EntityStates.Dying] = "DarkHelmetDeath";
+        }
+
+        /// <summary>
+        /// A hit shows the damage state and holds the boss for a few frames.
+        /// </summary>
+        public override void Shot()
+        {
+            State = direction == Directions.Right ? EntityStates.DamageRight : EntityStates.DamageLeft;
+            hitFrames = 15;
+            base.Shot();
         }
 
         public override void Die()

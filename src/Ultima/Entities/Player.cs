@@ -157,6 +157,8 @@ namespace Ultima2D.Ultima.Entities
         public override void onGround()
         {
             jumpStrength = maxJumpStrength;
+            if (!isReflecting)
+                reflectStrength = maxReflectStrength;
             canJump = true;
             isJumping = false;
             return;
@@ -173,6 +175,17 @@ namespace Ultima2D.Ultima.Entities
                 {
                     isJumping = false;
                     jumpStrength = 0;
+                }
+            }
+
+            // The shield drops once its strength is spent.
+            if (isReflecting)
+            {
+                reflectStrength -= reflectSpeed;
+                if (reflectStrength <= 0)
+                {
+                    reflectStrength = 0;
+                    StopReflecting();
                 }
             }
 
@@ -280,8 +293,8 @@ namespace Ultima2D.Ultima.Entities
 
         public void Reflect()
         {
-            // The shield can only be raised while on the ground.
-            if (!canJump)
+            // The shield can only be raised while on the ground, and with strength left.
+            if (!canJump || reflectStrength <= 0)
                 return;
             world.audioComponent.PlayCue("shieldUp");
             // DontMove keeps this reflect sprite while isReflecting is true.

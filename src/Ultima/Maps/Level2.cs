@@ -18,6 +18,7 @@ namespace Ultima2D.Ultima.Maps
             // Width and Height must match the map string's row length and row count.
             Width = 100;
             Height = 32;
+            loadEnemies("levels/level2Enemies.txt");
         }
     }
 }
