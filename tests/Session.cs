@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Ultima2D.CalvoRo;
 using Ultima2D.ObveLor;
 using Ultima2D.Ultima;
 using Ultima2D.Ultima.Entities;
@@ -85,10 +86,20 @@ namespace Ultima2D.Tests
         /// </summary>
         public static void Hold(int frames, params Keys[] keys)
         {
-            Keyboard.AddRange(keys);
+            Down(keys);
             Step(frames);
-            Keyboard.RemoveAll(k => keys.Contains(k));
+            Up(keys);
             Step();
+        }
+
+        public static void Down(params Keys[] keys)
+        {
+            Keyboard.AddRange(keys);
+        }
+
+        public static void Up(params Keys[] keys)
+        {
+            Keyboard.RemoveAll(k => keys.Contains(k));
         }
 
         public static void Press(params Keys[] keys)
@@ -112,6 +123,22 @@ namespace Ultima2D.Tests
         public static T First<T>() where T : Entity
         {
             return TheWorld.entities.OfType<T>().First();
+        }
+
+        public static int LasersFrom(Entity shooter)
+        {
+            return TheWorld.entities.OfType<Laser>().Count(l => l.shooter == shooter);
+        }
+
+        /// <summary>
+        /// A shot from beside the target, flying at it.
+        /// </summary>
+        public static Laser ShootAt(Entity target, Directions direction)
+        {
+            int x = direction == Directions.Left ? target.bounds.Right + 4 : target.bounds.Left - 4 - Laser.Width;
+            Laser laser = new Laser(new Point(x, target.bounds.Y + 20), direction, null, TheWorld);
+            TheWorld.entities.Add(laser);
+            return laser;
         }
 
         /// <summary>

@@ -38,9 +38,9 @@ namespace Ultima2D.Ultima.Entities
 
         public override void Behave()
         {
-            // Fires only on frames whose total game time in whole milliseconds is an exact
-            // multiple of rate, so a frame that skips over that millisecond misses the shot.
-            if ((int)world.time.TotalGameTime.TotalMilliseconds % rate == 0)
+            // Fires on the frame whose game time crosses a multiple of rate milliseconds.
+            double now = world.time.TotalGameTime.TotalMilliseconds;
+            if ((int)(now / rate) != (int)((now - world.time.ElapsedGameTime.TotalMilliseconds) / rate))
             {
                 Shoot();
             }
