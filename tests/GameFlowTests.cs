@@ -116,10 +116,13 @@ namespace Ultima2D.Tests
             Assert.Equal("gameWin", TheWorld.backMusic.Name);
             Seconds(14);
             Assert.InRange(TheGame.winScreenTimer, 30, 45);
+            Color victory = Pixel(400, 300);
             Press(Keys.Enter);
             Assert.InRange(TheGame.winScreenTimer, 15, 30);
+            Color thanks = Pixel(400, 300);
             Press(Keys.Enter);
             Assert.InRange(TheGame.winScreenTimer, 0, 15);
+            Assert.Equal(3, new HashSet<Color> { victory, thanks, Pixel(400, 300) }.Count);
             Press(Keys.Enter);
             Assert.Equal(GameState.Menu, TheGame.state);
             Assert.Equal("title", TheWorld.backMusic.Name);

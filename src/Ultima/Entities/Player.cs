@@ -293,8 +293,8 @@ namespace Ultima2D.Ultima.Entities
 
         public void Reflect()
         {
-            // The shield can only be raised while on the ground, and with strength left.
-            if (!canJump || reflectStrength <= 0)
+            // The shield can only be raised while on the ground.
+            if (!canJump)
                 return;
             world.audioComponent.PlayCue("shieldUp");
             // DontMove keeps this reflect sprite while isReflecting is true.
