@@ -142,13 +142,13 @@ namespace Ultima2D.Ultima
             world.game.getIBTexture(StateTexture[EntityStates.Dying].ToLowerInvariant()).resetTimers();
         }
 
+        /// <summary>
+        /// Ends the hit state; the State setter keeps it until totalHitTime ms have passed.
+        /// </summary>
         public void HitAnimation()
         {
-            if ((State == EntityStates.SpecialState1 || State == EntityStates.SpecialState2) &&
-                (world.time.TotalGameTime - curHitTime).TotalMilliseconds >= totalHitTime)
-            {
+            if (State == EntityStates.SpecialState1 || State == EntityStates.SpecialState2)
                 State = EntityStates.Idle;
-            }
         }
     }
 }
