@@ -152,11 +152,18 @@ namespace Ultima2D.Tests
             Laser shot = ShootAt(boss, Directions.Left);
             Step(2);
             Assert.Equal(Directions.Right, shot.direction);
+            // A shot in the back hurts, but the charge runs on to the wall.
+            ShootAt(boss, Directions.Right);
+            Step(5);
+            Assert.Equal(90, boss.health);
             Step(60);
             Assert.True(boss.isStunned);
             Assert.False(boss.isCharging);
             Assert.Equal(5, boss.speed);
             Assert.Equal(159 * 32 - boss.bounds.Width, boss.bounds.X);
+            ShootAt(boss, Directions.Left);
+            Step();
+            Assert.Equal(85, boss.health);
         }
     }
 

@@ -77,12 +77,13 @@ namespace Ultima2D.Ultima.Entities
         }
 
         /// <summary>
-        /// A hit shows the damage state and holds the boss for a few frames.
+        /// A hit shows the damage state and holds the boss for a few frames; a charge is not held,
+        /// it runs on to a wall.
         /// </summary>
         public override void Shot()
         {
             State = direction == Directions.Right ? EntityStates.DamageRight : EntityStates.DamageLeft;
-            hitFrames = 15;
+            if (!isCharging) hitFrames = 15;
             base.Shot();
         }
 
