@@ -223,7 +223,7 @@ namespace Ultima2D
                 {
                     useMouse = !useMouse;
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.F8))
+                if (Keyboard.GetState().IsKeyDown(Keys.F8) && oldKeyboardState.IsKeyUp(Keys.F8))
                 {
                     gameMessagesCount--;
                     // At least one message line is kept, because the array size and the message
@@ -231,7 +231,7 @@ namespace Ultima2D
                     if (gameMessagesCount < 1) gameMessagesCount = 1;
                     initializeMessages();
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.F9))
+                if (Keyboard.GetState().IsKeyDown(Keys.F9) && oldKeyboardState.IsKeyUp(Keys.F9))
                 {
                     gameMessagesCount++;
                     if (gameMessagesCount > 10) gameMessagesCount = 10;

@@ -161,7 +161,7 @@ namespace Ultima2D.Tests
             Assert.Contains("Player @(" + ThePlayer.bounds.X, TheWorld.debugMessage);
             Assert.Contains("Messaging system reset. Limit: 2 messages.", TheGame.getMessages());
 
-            Press(Keys.F9);
+            Hold(5, Keys.F9);
             Assert.Equal(3, (int)Get("gameMessagesCount"));
             Assert.Contains("Limit: 3 messages.", TheGame.getMessages());
             TheGame.sayMessage("first");
@@ -170,7 +170,7 @@ namespace Ultima2D.Tests
             Assert.Equal("first\nsecond\nthird\n", TheGame.getMessages());
             TheGame.sayMessage("fourth");
             Assert.Equal("second\nthird\nfourth\n", TheGame.getMessages());
-            Press(Keys.F8);
+            Hold(5, Keys.F8);
             Assert.Equal(2, (int)Get("gameMessagesCount"));
         }
 
