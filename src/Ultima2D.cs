@@ -84,6 +84,8 @@ namespace Ultima2D
         private GraphicsDeviceManager graphics;
         private ContentManager content;
         private GraphicsDevice device;
+        // Made once in LoadContent; every screen draws with it.
+        private SpriteBatch spriteBatch;
 
         private bool fullscreen;
         private bool paused;
@@ -131,9 +133,9 @@ namespace Ultima2D
             }
             
             // Edge-detected against the previous frame's state, so holding Enter or Start fires
-            // once. The Alt+Enter check above reads Enter too, so Alt+Enter also reaches this
-            // branch on the frame the key goes down.
-            if (Keyboard.GetState().IsKeyDown(Keys.Enter) && oldKeyboardState.IsKeyUp(Keys.Enter) ||
+            // once. Enter with Alt held is the fullscreen toggle above, not this.
+            if (Keyboard.GetState().IsKeyDown(Keys.Enter) && oldKeyboardState.IsKeyUp(Keys.Enter) &&
+                Keyboard.GetState().IsKeyUp(Keys.LeftAlt) && Keyboard.GetState().IsKeyUp(Keys.RightAlt) ||
                 (GamePad.GetState(PlayerIndex.One).IsButtonDown(Buttons.Start) && oldGamePadState.IsButtonUp(Buttons.Start)))
             {
 
@@ -207,15 +209,15 @@ namespace Ultima2D
             // Initalization
             if (debugMode)
             {
-                if (Keyboard.GetState().IsKeyDown(Keys.MediaStop))
+                if (Keyboard.GetState().IsKeyDown(Keys.MediaStop) && oldKeyboardState.IsKeyUp(Keys.MediaStop))
                 {
                     InitializeWorld();
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.MediaNextTrack))
+                if (Keyboard.GetState().IsKeyDown(Keys.MediaNextTrack) && oldKeyboardState.IsKeyUp(Keys.MediaNextTrack))
                 {
                     nextLevel();
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.MediaPreviousTrack))
+                if (Keyboard.GetState().IsKeyDown(Keys.MediaPreviousTrack) && oldKeyboardState.IsKeyUp(Keys.MediaPreviousTrack))
                 {
                     prevLevel();
                 }
@@ -498,8 +500,8 @@ namespace Ultima2D
             //Adjusts the Viewport to Screen Dimensions
             device.Viewport = scrolledViewPort;
 
-            //Creates New SpriteBatch Object to Draw Textures With
-            SpriteBatch sb = new SpriteBatch(device);
+            //Uses the Game's SpriteBatch to Draw Textures With
+            SpriteBatch sb = spriteBatch;
 
             //Starts SpriteBatch with Alphablending for Transparency
             sb.Begin(blendState: BlendState.AlphaBlend);
@@ -618,7 +620,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("titleScreen", gameTime), titleScreenRect, Color.White);
@@ -645,7 +647,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("gameOverScreen", gameTime), titleScreenRect, Color.White);
@@ -675,7 +677,7 @@ namespace Ultima2D
 
         /// <summary>
         /// These layouts use the viewport size at the time they are built (the window keeps its
-        /// default size until base.Initialize). A later fullscreen toggle does not rebuild them.
+        /// default size until base.Initialize). InitializeXna rebuilds them on a fullscreen toggle.
         /// </summary>
         private void initializeScreens()
         {
@@ -694,7 +696,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("thanksScreen", gameTime), titleScreenRect, Color.White);
@@ -706,7 +708,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("victoryScreen", gameTime), titleScreenRect, Color.White);
@@ -718,7 +720,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("creditsScreen", gameTime), titleScreenRect, Color.White);
@@ -730,7 +732,7 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = new SpriteBatch(device);
+            SpriteBatch sb = spriteBatch;
             sb.Begin(blendState: BlendState.AlphaBlend);
 
             sb.Draw(getTexture("introScreen", gameTime), titleScreenRect, Color.White);
@@ -1128,6 +1130,7 @@ namespace Ultima2D
 
         protected override void LoadContent()
         {
+            spriteBatch = new SpriteBatch(GraphicsDevice);
             LoadGraphicsContent(true);
         }
 
@@ -1469,7 +1472,8 @@ namespace Ultima2D
         {
             if (unloadAllContent)
             {
-                content.Unload();
+                Content.Unload();
+                textures.Clear();
             }
         }
 
@@ -1549,6 +1553,12 @@ namespace Ultima2D
             graphics.PreferredBackBufferHeight = GameHeight;
             graphics.IsFullScreen = fullscreen;
             graphics.ApplyChanges();
+            // Once the game is up, the viewports and screen layouts take the new size.
+            if (world != null)
+            {
+                scrolledViewPort = defaultViewPort = graphics.GraphicsDevice.Viewport;
+                initializeScreens();
+            }
         }
 
 

@@ -51,6 +51,20 @@ namespace Ultima2D.Tests
             Assert.Equal(blackGuards, CellsOf<BlackGuard>(black));
         }
 
+        [Fact]
+        public void AConsoleTouchedOutOfPlayStillOpensItsDialogInPlay()
+        {
+            NewGame();
+            DialogTrigger console = First<DialogTrigger>();
+            Stand(ThePlayer, console.bounds.X / 32, 36);
+            TheGame.state = GameState.Pause;
+            TheWorld.Behave();
+            Assert.Equal(GameState.Pause, TheGame.state);
+            TheGame.state = GameState.Playing;
+            Step();
+            Assert.Equal(GameState.Dialogue, TheGame.state);
+        }
+
         [Theory]
         [InlineData(0, new[] { 2634, 3034 }, new int[0])]
         [InlineData(1, new int[0], new int[0])]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Ultima2D.ObveLor;
 using Ultima2D.Ultima;
@@ -22,6 +23,7 @@ namespace Ultima2D.Tests
             Assert.Equal(600, TheGame.GraphicsDevice.PresentationParameters.BackBufferHeight);
 
             TheGame.state = GameState.Menu;
+            int resources = Resources(true);
             HashSet<Color> button = new HashSet<Color>(), screen = new HashSet<Color>();
             for (int i = 0; i < 40; i++)
             {
@@ -31,6 +33,7 @@ namespace Ultima2D.Tests
             }
             Assert.Equal(2, button.Count);
             Assert.Single(screen);
+            Assert.Equal(resources, Resources(false));
         }
 
         [Fact]
@@ -70,6 +73,9 @@ namespace Ultima2D.Tests
             NewGame();
             Press(Keys.T);
             Assert.Equal(GameState.Dialogue, TheGame.state);
+            int resources = Resources(true);
+            Step(10);
+            Assert.Equal(resources, Resources(false));
             Press(Keys.T);
             Assert.Equal(GameState.Playing, TheGame.state);
         }
@@ -131,23 +137,27 @@ namespace Ultima2D.Tests
         [Fact]
         public void EscapeQuitsAndAltEnterTogglesFullscreenOncePerPress()
         {
-            GameState before = TheGame.state;
-            TheGame.state = GameState.Halt;
+            NewGame();
             GraphicsDeviceManager graphics = (GraphicsDeviceManager)Get("graphics");
             Hold(5, Keys.LeftAlt, Keys.Enter);
             Assert.True(graphics.IsFullScreen);
             Assert.Equal(1024, graphics.PreferredBackBufferWidth);
             Assert.Equal(768, graphics.PreferredBackBufferHeight);
+            // The game draws on the whole larger screen, and goes on without a pause.
+            Assert.Equal(new Rectangle(0, 0, 1024, 768), ((Viewport)Get("scrolledViewPort")).Bounds);
+            Assert.Equal(new Rectangle(0, 0, 1024, 768), (Rectangle)Get("titleScreenRect"));
+            Assert.Equal(GameState.Playing, TheGame.state);
             Hold(5, Keys.LeftAlt, Keys.Enter);
             Assert.False(graphics.IsFullScreen);
             Assert.Equal(800, graphics.PreferredBackBufferWidth);
+            Assert.Equal(new Rectangle(0, 0, 800, 600), ((Viewport)Get("scrolledViewPort")).Bounds);
+            Assert.Equal(GameState.Playing, TheGame.state);
 
             FieldInfo shouldExit = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
             Press(Keys.Escape);
             Assert.True((bool)shouldExit.GetValue(TheGame));
             shouldExit.SetValue(TheGame, false);
             typeof(Microsoft.Xna.Framework.Game).GetField("_suppressDraw", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(TheGame, false);
-            TheGame.state = before;
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Ultima2D.Ultima;
@@ -82,6 +83,20 @@ namespace Ultima2D.Tests
                 Step();
                 Assert.Equal(across.bounds.X + 10, ThePlayer.bounds.X);
             }
+        }
+
+        [Fact]
+        public void AMapReadsRowsWithEitherLineEndingAndAMissingFileFails()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "ab\ncd");
+            Map map = new Map();
+            map.loadMap(file);
+            Assert.Equal(2, map.Width);
+            Assert.Equal(2, map.Height);
+            Assert.Equal("abcd", map.mapData);
+            File.Delete(file);
+            Assert.Throws<FileNotFoundException>(() => map.loadMap(file));
         }
 
         [Fact]

@@ -161,6 +161,19 @@ namespace Ultima2D.Tests
             e.RegenBounds();
         }
 
+        /// <summary>
+        /// The graphics resources the device holds; collect clears out the garbage first.
+        /// </summary>
+        public static int Resources(bool collect)
+        {
+            if (collect)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+            return ((List<WeakReference>)typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice).GetField("_resources", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TheGame.GraphicsDevice)).Count;
+        }
+
         public static Color Pixel(int x, int y)
         {
             Color[] c = new Color[1];

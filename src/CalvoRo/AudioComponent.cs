@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Audio;
@@ -14,6 +15,8 @@ namespace Ultima2D.CalvoRo
         AudioEngine audioEngine;
         WaveBank waveBank;
         SoundBank soundBank;
+        // The cue each name last started, for StopCue.
+        Dictionary<string, Cue> playing = new Dictionary<string, Cue>();
 
         public AudioComponent(Game game) : base(game) { }
 
@@ -40,13 +43,16 @@ namespace Ultima2D.CalvoRo
 
         public void PlayCue(string cue)
         {
-           soundBank.PlayCue(cue);
+           Cue tcue = soundBank.GetCue(cue);
+           tcue.Play();
+           playing[cue] = tcue;
         }
 
         public void StopCue(string cue)
         {
-            Cue tcue = soundBank.GetCue(cue);
-            tcue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.AsAuthored);
+            Cue tcue;
+            if (playing.TryGetValue(cue, out tcue))
+                tcue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.AsAuthored);
         }
 
         /// <summary>

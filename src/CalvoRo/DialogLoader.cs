@@ -19,13 +19,12 @@ namespace Ultima2D.CalvoRo
             dialogDatas = new List<DialogData>();
             try
             {
-                FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                StreamReader sr = new StreamReader(fs);
+                using FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
+                using StreamReader sr = new StreamReader(fs);
 
                 while (!sr.EndOfStream)
                 {
-                    // A non-numeric count line throws, and the whole load stops, leaving only the
-                    // dialogs read so far.
+                    // A non-numeric count line throws, and the whole load fails.
                     int nums = Convert.ToInt32(sr.ReadLine());
                     string line;
                     DialogData dialogData = new DialogData();
@@ -51,6 +50,7 @@ namespace Ultima2D.CalvoRo
             catch (Exception e)
             {
                 Console.WriteLine("ERROR GETTING DIALOG DATAS\n" + e.Message);
+                throw;
             }
         }
 

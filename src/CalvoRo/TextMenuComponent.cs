@@ -358,8 +358,8 @@ namespace Ultima2D.CalvoRo
         /// begins the draw of the menu through the SpriteBatch.
         /// </summary>
         public void beginDraw(GameTime gameTime, GraphicsDevice device) {
-            // A new SpriteBatch is made on every call, so each draw of the menu allocates one.
-            spriteBatch = new SpriteBatch(device);
+            // The SpriteBatch is made on the first call and kept for the later draws.
+            if (spriteBatch == null) spriteBatch = new SpriteBatch(device);
             this.device = device;
             Draw(gameTime);
         }

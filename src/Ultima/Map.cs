@@ -38,9 +38,9 @@ namespace Ultima2D.Ultima
 			}
 			catch (Exception e)
 			{
-				// A failed read is only printed; the parsing below then works on whatever mapData
-				// held before.
+				// A failed read is printed and passed on to the caller.
 				Console.WriteLine(e.Message);
+				throw;
 			}
             //Extract Map Data
             string[] row = mapData.Split("\n".ToCharArray());
@@ -56,7 +56,7 @@ namespace Ultima2D.Ultima
                 mapData += rowInfo[0];
             }
             //assume that every row has the same number of elements... etc
-            Width = row[0].Length - 1;
+            Width = row[0].TrimEnd('\r').Length;
         }
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace Ultima2D.Ultima
             enemyPaths = new List<Vector2>();
             try
             {
-                FileStream enemyStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
+                using FileStream enemyStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
 
-                StreamReader streamReader = new StreamReader(enemyStream);
+                using StreamReader streamReader = new StreamReader(enemyStream);
 
                 while (!streamReader.EndOfStream)
                 {

@@ -68,7 +68,7 @@ namespace Ultima2D.Ultima.Entities
                 else if (bounds.X > world.player.bounds.X && direction.Equals(Directions.Left))
                     aiState = EnemyStates.Attack;
             }
-            else
+            // The patrol turns at its end points whether or not the player is near.
             {
                 if (direction.Equals(Directions.Right))
                 {

@@ -291,6 +291,7 @@ namespace Ultima2D.Ultima.Entities
                             // two must stay paired.
                             speed *= 2;
                             isCharging = true;
+                            world.audioComponent.PlayCue("darkHelmetDash");
                             isReflecting = true;
                             Vector2 vToPlayer = new Vector2(bounds.X - world.player.bounds.X, bounds.Y - world.player.bounds.Y);
                             FacePlayer(vToPlayer);
@@ -376,7 +377,6 @@ namespace Ultima2D.Ultima.Entities
         /// </summary>
         public void ChargePlayer()
         {
-            world.audioComponent.PlayCue("darkHelmetDash");
             if (direction == Directions.Left)
             {
                 bounds.X -= speed;

@@ -64,8 +64,7 @@ namespace Ultima2D.Ultima.Entities
             //Make sure it only fires once
             if (disabled) return;
 
-            // A touch during Dialogue or another state still disables the trigger without opening
-            // its dialog.
+            // A touch during Dialogue or another state leaves the trigger for a later touch.
             if (this.world.game.state == GameState.Playing && !touchedLastFrame) 
             {
                 touchedLastFrame = true;
@@ -73,9 +72,9 @@ namespace Ultima2D.Ultima.Entities
                 world.SetUpDialogue(dialogData);
                 world.game.state = GameState.Dialogue;
                 base.Touch();
+                disabled = true;
             }
             touched = true;
-            disabled = true;
         }
     }
 }

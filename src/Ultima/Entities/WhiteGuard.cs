@@ -69,7 +69,7 @@ namespace Ultima2D.Ultima.Entities
                         aiState = EnemyStates.Attack;
                 }
             }
-            else
+            // The patrol turns at its end points whether or not the player is near.
             {
                 if (direction.Equals(Directions.Right))
                 {
