@@ -549,7 +549,7 @@ namespace Ultima2D
             {
                 // The player is skipped here and drawn separately below, so it sits above the
                 // other entities.
-                if (!(entity is Player) && entity.visisble)
+                if (!(entity is Player) && entity.visible)
                 {
 
                     sb.Draw(getTexture(entity.getTextureName()), CalvoRo.Geometry2D.moveRectangle(entity.bounds, offsetPoint), entity.TintColor);

@@ -109,7 +109,7 @@ namespace Ultima2D.Tests
             Hold(20, Keys.Right);
             Assert.Equal(GameState.Dialogue, TheGame.state);
             Assert.Equal("finalBattle", TheWorld.backMusic.Name);
-            Assert.True(boss.active && boss.visisble);
+            Assert.True(boss.active && boss.visible);
             double now = TheGame.gamesTime.TotalGameTime.TotalSeconds;
             Assert.InRange(boss.chargeDelay, now + 9.5, now + 10);
             Surface door = TheWorld.walls[121, 33];

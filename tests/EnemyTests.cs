@@ -113,7 +113,7 @@ namespace Ultima2D.Tests
             DarkHelmet boss = TheWorld.darkHelmet;
             typeof(DarkHelmet).GetField("rand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(boss, new NeverJump());
             boss.active = true;
-            boss.visisble = true;
+            boss.visible = true;
             boss.chargeDelay = TheGame.gamesTime.TotalGameTime.TotalSeconds + 100;
             Stand(ThePlayer, 131, 36);
             int x = boss.bounds.X;

@@ -105,7 +105,7 @@ namespace Ultima2D.Tests
         {
             NewGame();
             DarkHelmet boss = TheWorld.darkHelmet;
-            boss.visisble = true;
+            boss.visible = true;
             boss.health = 5;
             TheWorld.entities.Add(new Laser(new Point(boss.bounds.Right + 4, boss.bounds.Y + 20), CalvoRo.Directions.Left, null, TheWorld));
             Step(2);

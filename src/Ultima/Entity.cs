@@ -29,7 +29,7 @@ namespace Ultima2D.Ultima
         public Rectangle RLeft, RRight, RTop, RBottom;
         public Dictionary<EntityStates, string> StateTexture = new Dictionary<EntityStates, string>();
         public Color TintColor = Color.White;
-        public bool visisble = true;
+        public bool visible = true;
         public int health;
         public bool Alive;
         public bool Immortal;

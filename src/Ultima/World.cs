@@ -83,7 +83,7 @@ namespace Ultima2D.Ultima
             player = (Player)entities[0];
             darkHelmet = entities[1] as DarkHelmet ?? new DarkHelmet(Vector2.Zero, this);
             darkHelmetActor = entities[2] as DarkHelmet ?? new DarkHelmet(Vector2.Zero, this);
-            darkHelmet.visisble = false;
+            darkHelmet.visible = false;
             darkHelmetActor.shootable = false;
             helmetMaxHealth = darkHelmet.health;
             scrollToBoss = false;

@@ -20,7 +20,7 @@ namespace Ultima2D.Ultima.Entities
         public AreaTrigger(Vector2 v, DialogData dd, World w, bool bossBattle)
             : base()
         {
-            visisble = false;
+            visible = false;
             touched = false;
             touchedLastFrame = false;
             this.bossBattle = bossBattle;
@@ -65,7 +65,7 @@ namespace Ultima2D.Ultima.Entities
                     world.audioComponent.PlayCue("doorClose");
                     world.playMusic("finalBattle");
                     world.darkHelmet.active = true;
-                    world.darkHelmet.visisble = true;
+                    world.darkHelmet.visible = true;
                     world.darkHelmet.chargeDelay = world.game.gamesTime.TotalGameTime.TotalSeconds;
                     world.darkHelmet.chargeDelay += 10;
                     world.targetCameraPos = world.game.offsetPoint;

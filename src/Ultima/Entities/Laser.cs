@@ -35,7 +35,7 @@ namespace Ultima2D.Ultima.Entities
             IBDirectionsHelper.MoveRect(ref bounds, direction, speed);
             foreach (Entity e in world.entities)
             {
-                if (e == shooter || !e.shootable || !e.Alive || !e.visisble || e.State == EntityStates.Dying || !e.bounds.Intersects(bounds))
+                if (e == shooter || !e.shootable || !e.Alive || !e.visible || e.State == EntityStates.Dying || !e.bounds.Intersects(bounds))
                     continue;
                 bool reflecting = (e is Player && ((Player)e).isReflecting) || (e is DarkHelmet && ((DarkHelmet)e).isReflecting);
                 if (reflecting && e.direction != direction)
