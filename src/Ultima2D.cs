@@ -38,7 +38,7 @@ namespace Ultima2D
         public double currTimer;
         public double lastTimer;
         public double winScreenTimer;
-        public double anotherTimer;
+        public double winChimeTimer;
 
         private double flickerIncrement;
 
@@ -362,7 +362,7 @@ namespace Ultima2D
         private void InitializeGraphics()
         {
             
-            anotherTimer = 200;
+            winChimeTimer = 200;
             buttonFlickerTimer = 0;
             flickerIncrement = .2;
             flickering = false;
@@ -392,24 +392,24 @@ namespace Ultima2D
                      }
                      else if (!world.darkHelmet.Alive)
                      {
-                         // anotherTimer rests at 200 while idle. The first frame after the
+                         // winChimeTimer rests at 200 while idle. The first frame after the
                          // player's winTimer runs out sets it to 5, which starts a five-second
                          // wait with the win music. It is never reset to 200 or above until
                          // victory, so this branch cannot fire again.
-                         if (world.player.winTimer <= 0 && anotherTimer >= 100)
+                         if (world.player.winTimer <= 0 && winChimeTimer >= 100)
                          {
-                             anotherTimer = 5;
+                             winChimeTimer = 5;
                              lastTimer = currTimer;
                              world.playMusic("playerWin");
                          }
-                         else if (anotherTimer <= 0)
+                         else if (winChimeTimer <= 0)
                          {
                              // winScreenTimer of 45 gives three 15-second screens. Victory runs
                              // while the timer is 30 or more, thanks from 15 to 30, and credits
                              // from 0 to 15, then the game returns to the menu.
                              state = ObveLor.GameState.Victory;
                              world.playMusic("gameWin");
-                             anotherTimer = 200;
+                             winChimeTimer = 200;
                              winScreenTimer = 45;
                          }
                          else
@@ -419,7 +419,7 @@ namespace Ultima2D
                              // tick after the boss dies may include a large gap if lastTimer was
                              // last set long ago.
                              world.player.winTimer -= currTimer - lastTimer;
-                             anotherTimer -= currTimer - lastTimer;
+                             winChimeTimer -= currTimer - lastTimer;
                              lastTimer = currTimer;
                          }
                      }
