@@ -500,19 +500,16 @@ namespace Ultima2D
             //Adjusts the Viewport to Screen Dimensions
             device.Viewport = scrolledViewPort;
 
-            //Uses the Game's SpriteBatch to Draw Textures With
-            SpriteBatch sb = spriteBatch;
-
             //Starts SpriteBatch with Alphablending for Transparency
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
             //Draws the Background's Texture with New Background's Bounds
-            sb.Draw(getTexture("goo1"), CalvoRo.Geometry2D.moveRectangle(world.getArea(), offsetPoint), Color.White);
+            spriteBatch.Draw(getTexture("goo1"), CalvoRo.Geometry2D.moveRectangle(world.getArea(), offsetPoint), Color.White);
 
             //Draws All World Backgrounds
             foreach (Background bg in world.backgrounds)
             {
-                sb.Draw(getTexture(bg.getTextureName()), CalvoRo.Geometry2D.moveRectangle(bg.bounds, offsetPoint), bg.TintColor);
+                spriteBatch.Draw(getTexture(bg.getTextureName()), CalvoRo.Geometry2D.moveRectangle(bg.bounds, offsetPoint), bg.TintColor);
             }
 
             //Creates List of Wall Tiles to Draw After
@@ -534,7 +531,7 @@ namespace Ultima2D
                         }
                         else
                         {
-                                            sb.Draw(getTexture(world.walls[i, j].code),
+                                            spriteBatch.Draw(getTexture(world.walls[i, j].code),
                 new Rectangle(i*(int)world.blockSize.X+offsetPoint.X,
                     j*(int)world.blockSize.Y+offsetPoint.Y, 
                     (int)world.blockSize.X, (int)world.blockSize.Y), Color.White);
@@ -552,7 +549,7 @@ namespace Ultima2D
                 if (!(entity is Player) && entity.visible)
                 {
 
-                    sb.Draw(getTexture(entity.getTextureName()), CalvoRo.Geometry2D.moveRectangle(entity.bounds, offsetPoint), entity.TintColor);
+                    spriteBatch.Draw(getTexture(entity.getTextureName()), CalvoRo.Geometry2D.moveRectangle(entity.bounds, offsetPoint), entity.TintColor);
 
                 }
             }
@@ -560,14 +557,14 @@ namespace Ultima2D
             //Draws Player Ship
             if (!world.player.isFlickering)
             {
-                sb.Draw(getTexture(world.player.getTextureName()), CalvoRo.Geometry2D.moveRectangle(world.player.bounds, offsetPoint), world.player.TintColor);
+                spriteBatch.Draw(getTexture(world.player.getTextureName()), CalvoRo.Geometry2D.moveRectangle(world.player.bounds, offsetPoint), world.player.TintColor);
             }
             else
             {
                 if (world.player.flickerFrame)
                 {
 
-                    sb.Draw(getTexture(world.player.getTextureName()), CalvoRo.Geometry2D.moveRectangle(world.player.bounds, offsetPoint), world.player.TintColor);
+                    spriteBatch.Draw(getTexture(world.player.getTextureName()), CalvoRo.Geometry2D.moveRectangle(world.player.bounds, offsetPoint), world.player.TintColor);
                     world.player.flickerFrame = false;
                 }
                 else
@@ -580,33 +577,33 @@ namespace Ultima2D
             //Draws Entire Tile Level
             foreach (Surface wall in walllist)
             {
-                sb.Draw(getTexture(wall.code), CalvoRo.Geometry2D.moveRectangle(wall.bounds, offsetPoint), Color.White);
+                spriteBatch.Draw(getTexture(wall.code), CalvoRo.Geometry2D.moveRectangle(wall.bounds, offsetPoint), Color.White);
             }
 
             //Draws Debug Data if in Debug Mode
             if (debugMode)
             {
-                DrawShadowedString(sb, debugFont, debugData,
+                DrawShadowedString(spriteBatch, debugFont, debugData,
                         new Vector2(0, 0), Color.Red, Color.Black);
             }
 
             //Draws In-Game Messages
             if (showGameMessages)
             {
-                DrawShadowedString(sb, messageFont, getMessages(),
+                DrawShadowedString(spriteBatch, messageFont, getMessages(),
                         new Vector2(0, GameHeight-(24*gameMessagesCount)), Color.White, Color.Black);
             }
 
             //Draws Mouse-Cursor
             if (useMouse)
             {
-                sb.Draw(getTexture("mouse"), new Rectangle(mousePosition.X, mousePosition.Y, 16, 16), Color.White);
+                spriteBatch.Draw(getTexture("mouse"), new Rectangle(mousePosition.X, mousePosition.Y, 16, 16), Color.White);
             }
 
-            world.DrawPlayerHealthBar(sb);
-            world.DrawHelmetHealthBar(sb);
+            world.DrawPlayerHealthBar(spriteBatch);
+            world.DrawHelmetHealthBar(spriteBatch);
 
-            sb.End();
+            spriteBatch.End();
         }
 
         private void DrawDialogue(GameTime gameTime)
@@ -620,10 +617,9 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("titleScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("titleScreen", gameTime), titleScreenRect, Color.White);
 
             // The button visibility toggles every flickerIncrement seconds, which is 0.2 s. The
             // title and game-over screens share buttonFlickerTimer and flickering.
@@ -637,9 +633,9 @@ namespace Ultima2D
             if (flickering)
             {
                 //Flickering start button
-                sb.Draw(getTexture("titleScreenButton", gameTime), titleScreenButton, Color.White);
+                spriteBatch.Draw(getTexture("titleScreenButton", gameTime), titleScreenButton, Color.White);
             }
-            sb.End();
+            spriteBatch.End();
 
         }
 
@@ -647,10 +643,9 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("gameOverScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("gameOverScreen", gameTime), titleScreenRect, Color.White);
 
             if (gameTime.TotalGameTime.TotalSeconds >= buttonFlickerTimer)
             {
@@ -662,9 +657,9 @@ namespace Ultima2D
             if (flickering)
             {
                 //Flickering start button
-                sb.Draw(getTexture("gameOverScreenButton", gameTime), gameOverButton, Color.White);
+                spriteBatch.Draw(getTexture("gameOverScreenButton", gameTime), gameOverButton, Color.White);
             }
-            sb.End();
+            spriteBatch.End();
 
         }
 
@@ -696,48 +691,44 @@ namespace Ultima2D
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("thanksScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("thanksScreen", gameTime), titleScreenRect, Color.White);
 
-            sb.End();
+            spriteBatch.End();
         }
 
         private void DrawVictoryScreen(GameTime gameTime)
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("victoryScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("victoryScreen", gameTime), titleScreenRect, Color.White);
 
-            sb.End();
+            spriteBatch.End();
         }
 
         private void DrawCreditsScreen(GameTime gameTime)
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("creditsScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("creditsScreen", gameTime), titleScreenRect, Color.White);
 
-            sb.End();
+            spriteBatch.End();
         }
 
         private void DrawIntroScreen(GameTime gameTime)
         {
             device = graphics.GraphicsDevice;
             device.Viewport = scrolledViewPort;
-            SpriteBatch sb = spriteBatch;
-            sb.Begin(blendState: BlendState.AlphaBlend);
+            spriteBatch.Begin(blendState: BlendState.AlphaBlend);
 
-            sb.Draw(getTexture("introScreen", gameTime), titleScreenRect, Color.White);
+            spriteBatch.Draw(getTexture("introScreen", gameTime), titleScreenRect, Color.White);
 
-            sb.End();
+            spriteBatch.End();
 
             // When the countdown ends, level 0 is loaded before the camera warps, so the warp uses
             // the new player position. Music and state change last.
