@@ -218,16 +218,16 @@ namespace Ultima2D.CalvoRo
 						width = 0;
 						if (selectedIndex == 0) {
 						//Spawn white guards
-						world.entities.Add(new WhiteGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-											          new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-											          new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+						world.entities.Add(new WhiteGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+											          new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+											          new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 											          world));
 												// The second guard reuses the same Y and offsets,
 												// only moved to column 30.
 												screenOffsetX = 30;
-						world.entities.Add(new WhiteGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-											          new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-											          new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+						world.entities.Add(new WhiteGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+											          new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+											          new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 											          world));
 						
 						setNextDialog(world.dialogLoader.getDialogData(4));
@@ -236,21 +236,21 @@ namespace Ultima2D.CalvoRo
 						setNextDialog(world.dialogLoader.getDialogData(5));
 						} else if (selectedIndex == 2) {
 							//Spawn black guards
-							world.entities.Add(new BlackGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new BlackGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 							
 							screenOffsetX = 30;
-							world.entities.Add(new BlackGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new BlackGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 							
 							screenOffsetX = 36;
-							world.entities.Add(new BlackGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new BlackGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 							setNextDialog(world.dialogLoader.getDialogData(6));
 						}
@@ -264,14 +264,14 @@ namespace Ultima2D.CalvoRo
 							world.audioComponent.PlayCue("consoleJam");
 							
 							//Spawn white guards
-							world.entities.Add(new WhiteGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new WhiteGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 							screenOffsetX = 94;
-							world.entities.Add(new WhiteGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new WhiteGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 						} else if (selectedIndex == 1) {
 							// Choice 1 of dialog 1 only plays a sound, sets no next dialog, and so
@@ -279,14 +279,14 @@ namespace Ultima2D.CalvoRo
 							world.audioComponent.PlayCue("enemyLaserFire");
 						} else if (selectedIndex == 2) {
 							//Spawn black guards
-							world.entities.Add(new BlackGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new BlackGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 							screenOffsetX = 94;
-							world.entities.Add(new BlackGuard(new Vector2((float)(screenOffsetX * BlockConstants.BlockWidth), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)-width), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
-							                                  new Vector2((float)((screenOffsetX * BlockConstants.BlockWidth)+entranceOffsetX), (float)(screenOffsetY * BlockConstants.BlockHeight)), 
+							world.entities.Add(new BlackGuard(new Vector2(screenOffsetX * BlockConstants.BlockWidth, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth - width, screenOffsetY * BlockConstants.BlockHeight), 
+							                                  new Vector2(screenOffsetX * BlockConstants.BlockWidth + entranceOffsetX, screenOffsetY * BlockConstants.BlockHeight), 
 							                                  world));
 						}
 					} else if (dialogData.id == 8) {

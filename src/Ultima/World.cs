@@ -72,7 +72,7 @@ namespace Ultima2D.Ultima
         public void LoadLevel(int levelNum)
         {
             level = levelNum;
-            Map map = levelNum == 0 ? (Map)new Level1() : new Level2();
+            Map map = levelNum == 0 ? new Level1() : new Level2();
             entities = new List<Entity>();
             backgrounds = new List<Background>();
             walls = MapFile.LoadMap(map, ref entities, ref backgrounds, this);
