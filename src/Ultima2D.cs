@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Ultima2D.Ultima;
@@ -82,7 +81,6 @@ namespace Ultima2D
 
         Dictionary<string, CalvoRo.IBTexture> textures = new Dictionary<string, CalvoRo.IBTexture>();
         private GraphicsDeviceManager graphics;
-        private ContentManager content;
         private GraphicsDevice device;
         // Made once in LoadContent; every screen draws with it.
         private SpriteBatch spriteBatch;
@@ -1125,7 +1123,6 @@ namespace Ultima2D
             LoadGraphicsContent(true);
         }
 
-        [Obsolete]
         protected void LoadGraphicsContent(Boolean loadAllContent)
         {
             // Textures are loaded only on a full content load. A second full load would throw,
@@ -1518,7 +1515,6 @@ namespace Ultima2D
         public Ultima2D()
         {
             graphics = new GraphicsDeviceManager(this);
-            content = new ContentManager(Services);
             Content.RootDirectory = "Content";
             // Resolution is applied in the constructor, so the back buffer size is set before the
             // device is created.
