@@ -209,7 +209,10 @@ namespace Ultima2D
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.MediaStop) && oldKeyboardState.IsKeyUp(Keys.MediaStop))
                 {
+                    // The new world takes over the music that plays.
+                    Cue music = world.backMusic;
                     InitializeWorld();
+                    world.backMusic = music;
                 }
                 if (Keyboard.GetState().IsKeyDown(Keys.MediaNextTrack) && oldKeyboardState.IsKeyUp(Keys.MediaNextTrack))
                 {

@@ -201,6 +201,11 @@ namespace Ultima2D.Tests
             int x = ThePlayer.bounds.X;
             Hold(10, Keys.Right);
             Assert.True(ThePlayer.bounds.X > x);
+            Stand(ThePlayer, First<AreaTrigger>().bounds.X / 32, 36);
+            Step();
+            Assert.Equal(GameState.Dialogue, TheGame.state);
+            Assert.True(TheWorld.backMusic.IsPaused);
+            TheGame.state = GameState.Playing;
 
             Hold(5, Keys.MediaNextTrack);
             Assert.Equal(1, TheWorld.level);
